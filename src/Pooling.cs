@@ -1,0 +1,197 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Fixed pools for blood, bullets, orbs and score popups. Free objects sit in a stack, and every
+/// object handed out is queued as in use.
+/// </summary>
+public class Pooling : MonoBehaviour {
+
+    private const int maxBloodParticles = 100;
+    private const int maxBullets = 100;
+    private const int maxOrbs = 20;
+    private const int maxPoints = 20;
+
+    private static Pooling instance;
+    public static Pooling Instance { get { return instance; } }
+
+    [SerializeField]
+    private GameObject bloodParticles;
+    [SerializeField]
+    private GameObject bulletPrefab;
+    [SerializeField]
+    private GameObject orbPrefab;
+    [SerializeField]
+    private GameObject pointPrefab;
+
+    private Stack<GameObject> unusedBloods;
+    private Queue<GameObject> usedBloods;
+
+    private Stack<GameObject> unusedBullets;
+    private Queue<GameObject> usedBullets;
+
+    private Stack<GameObject> unusedOrbs;
+    private Queue<GameObject> usedOrbs;
+
+    private Stack<GameObject> unusedPoints;
+    private Queue<GameObject> usedPoints;
+
+    void Awake()
+    {
+        instance = this;
+
+        unusedBloods = new Stack<GameObject>(maxBloodParticles);
+        usedBloods = new Queue<GameObject>(maxBloodParticles);
+        for (int i = 0; i < maxBloodParticles; i++)
+        {
+            // Prebuilt objects are not pushed here. Deactivating them runs Poolable.OnDisable,
+            // which pushes them onto the free stack.
+            GameObject g = (GameObject)GameObject.Instantiate(bloodParticles);
+            g.SetActive(false);
+        }
+
+        unusedBullets = new Stack<GameObject>(maxBullets);
+        usedBullets = new Queue<GameObject>(maxBullets);
+        for (int i = 0; i < maxBullets; i++)
+        {
+            GameObject g = (GameObject)GameObject.Instantiate(bulletPrefab);
+            g.SetActive(false);
+        }
+
+        unusedOrbs = new Stack<GameObject>(maxOrbs);
+        usedOrbs = new Queue<GameObject>(maxOrbs);
+        for (int i = 0; i < maxOrbs; i++)
+        {
+            GameObject g = (GameObject)GameObject.Instantiate(orbPrefab);
+            g.SetActive(false);
+        }
+
+        unusedPoints = new Stack<GameObject>(maxPoints);
+        usedPoints = new Queue<GameObject>(maxPoints);
+        for (int i = 0; i < maxPoints; i++)
+        {
+            GameObject g = (GameObject)GameObject.Instantiate(pointPrefab);
+            g.SetActive(false);
+        }
+    }
+
+    public void CreateBlood(Vector2 pos, int amt, Color color)
+    {
+        for (int i = 0; i < amt; i++)
+        {
+            CreateOneBlood(pos, color);
+        }
+    }
+
+    void CreateOneBlood(Vector2 pos, Color color)
+    {
+        GameObject bp = null;
+
+        if (unusedBloods.Count > 0)
+        {
+            bp = unusedBloods.Pop();
+        }
+        else
+        {
+            // When none are free, the oldest object in use is taken over. Asking for more than the
+            // maximum at once recycles the earliest.
+            bp = usedBloods.Dequeue();
+        }
+        usedBloods.Enqueue(bp);
+
+        bp.transform.position = pos;
+        bp.SetActive(true);
+
+        bp.GetComponent<Blood>().Initialise(color);
+    }
+
+    public Bullet CreateBullet(Vector2 pos)
+    {
+        GameObject bullet = null;
+
+        if (unusedBullets.Count > 0)
+        {
+            bullet = unusedBullets.Pop();
+        }
+        else
+        {
+            bullet = usedBullets.Dequeue();
+        }
+        usedBullets.Enqueue(bullet);
+
+        bullet.transform.position = pos;
+        bullet.SetActive(true);
+
+        Bullet b = bullet.GetComponent<Bullet>();
+        return b;
+    }
+
+    public Orb CreateOrb(Vector2 pos)
+    {
+        GameObject orb = null;
+
+        if (unusedOrbs.Count > 0)
+        {
+            orb = unusedOrbs.Pop();
+        }
+        else
+        {
+            // Orbs never take over a live one. A new instance is made when none are free.
+            GameObject newOrb = (GameObject)GameObject.Instantiate(orbPrefab);
+            unusedOrbs.Push(newOrb);
+            orb = newOrb;
+        }
+        usedOrbs.Enqueue(orb);
+
+        orb.transform.position = pos;
+        orb.SetActive(true);
+
+        Orb o = orb.GetComponent<Orb>();
+        return o;
+    }
+
+    public Point CreatePoint(Vector2 pos)
+    {
+        GameObject point = null;
+
+        if (unusedPoints.Count > 0)
+        {
+            point = unusedPoints.Pop();
+        }
+        else
+        {
+            point = usedPoints.Dequeue();
+        }
+        usedPoints.Enqueue(point);
+
+        point.transform.position = pos;
+        point.SetActive(true);
+
+        Point p = point.GetComponent<Point>();
+        return p;
+    }
+
+    /// <summary>
+    /// Called from OnDisable. Objects of any other type are ignored.
+    /// </summary>
+    public void Retrieve(Poolable obj)
+    {
+        if (obj is Bullet)
+        {
+            unusedBullets.Push(obj.gameObject);
+        }
+        else if (obj is Blood)
+        {
+            unusedBloods.Push(obj.gameObject);
+        }
+        else if (obj is Orb)
+        {
+            unusedOrbs.Push(obj.gameObject);
+        }
+        else if (obj is Point)
+        {
+            unusedPoints.Push(obj.gameObject);
+        }
+    }
+}
