@@ -58,6 +58,8 @@ public class GameController : MonoBehaviour
     public Material orangeTrail;
     public Material greenTrail;
 
+    public LevelBar levelBar;
+
     [SerializeField] private GameCamera gameCamera;
 
     private bool gameover;
@@ -184,7 +186,9 @@ public class GameController : MonoBehaviour
 
         baseHP = fullHP;
         displayHPPercentage = 100;
+        baseDamageLabel.text = displayHPPercentage.ToString() + "%";
         score.score = 0;
+        levelBar.ResetLevel();
 
         // Keeps this coroutine alive until GameOverAfterTime stops it by name.
         while (true)
@@ -214,6 +218,8 @@ public class GameController : MonoBehaviour
                 while (enemyList.Count > 0 && !enemyCleared)
                 {
                     yield return null;
+                    // Enemies that flew off are destroyed without dying, so only this drops them.
+                    enemyList.RemoveAll(e => e == null);
                 }
                 yield return new WaitForSeconds(1f);
                 waveLabel.AppearWave((trueWave / 10) + 1);

@@ -88,6 +88,7 @@ public class Orb : Poolable {
                         {
                             case Collectable.POINT:
                                 GameController.Instance.ScorePoint(5, transform.position);
+                                GameController.Instance.levelBar.AddExperience(1);
                             break;
                             case Collectable.RAPIDFIRE:
                                 SoundManager.Instance.PlaySound("RapidFire", 1.0f);

@@ -78,6 +78,7 @@ public class Pooling : MonoBehaviour {
 
     public void CreateBlood(Vector2 pos, int amt, Color color)
     {
+        SoundManager.Instance.PlayBloodSound();
         for (int i = 0; i < amt; i++)
         {
             CreateOneBlood(pos, color);
@@ -139,7 +140,6 @@ public class Pooling : MonoBehaviour {
         {
             // Orbs never take over a live one. A new instance is made when none are free.
             GameObject newOrb = (GameObject)GameObject.Instantiate(orbPrefab);
-            unusedOrbs.Push(newOrb);
             orb = newOrb;
         }
         usedOrbs.Enqueue(orb);

@@ -1,0 +1,11 @@
+public enum EnemyType
+{
+    TRIANGLE,
+    CRESCENT,
+    DIAMOND,
+    RECTANGLE,
+    BIG_TRIANGLE,
+    BIG_CRESCENT,
+    BIG_DIAMOND,
+    BIG_RECTANGLE
+}
