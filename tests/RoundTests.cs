@@ -81,7 +81,7 @@ public class RoundTests : Play
         Assert.Equal("0%", Text("BaseLabel"));
         Assert.False(Game.gamePlaying);
         Assert.False(Ship.gameObject.activeSelf);
-        Assert.Equal(Get<Score>(Game, "score").score, -1);
+        Assert.Equal(-1, Get<Score>(Game, "score").score);
         Assert.Contains("Final score: " + SocialGlobalVar.currScore, log.ToString());
         Assert.True(SocialGlobalVar.currScore > 0);
         Assert.Contains("GameOver", Do("wait 1"));
