@@ -125,8 +125,6 @@ namespace UnityEngine
         /// The scaled frame time; 0.02 in a fixed step and in coroutines that it resumes.
         /// </summary>
         public static float deltaTime { get { return Host.inFixedStep ? fixedDeltaTime : Host.frameDelta; } }
-
-        public static float time { get { return (float)Host.now; } }
     }
 
     /// <summary>

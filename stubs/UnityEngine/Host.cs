@@ -72,7 +72,7 @@ namespace UnityEngine
             loading = false;
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
-                if (b.gameObject.live && b.gameObject.activeInHierarchy) Wake(b);
+                if (!b.awoken && b.gameObject.live && b.gameObject.activeInHierarchy) Wake(b);
             }
         }
 
