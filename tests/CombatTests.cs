@@ -211,6 +211,11 @@ public class CombatTests : Play
         for (int i = 0; i < 101; i++) bullets.Add(Pooling.Instance.CreateBullet(Vector2.zero));
         Assert.Same(bullets[0], bullets[100]);
         Assert.Equal(100, new HashSet<Bullet>(bullets).Count);
+        // A bullet that leaves the screen is free again at once.
+        bullets[50].Initialise(Color.white);
+        bullets[50].SetSpeed(new Vector2(0, 100000));
+        Host.Run(0.1f);
+        Assert.Same(bullets[50], Pooling.Instance.CreateBullet(Vector2.zero));
 
         HashSet<Orb> orbs = new HashSet<Orb>();
         for (int i = 0; i < 22; i++) orbs.Add(Pooling.Instance.CreateOrb(Vector2.zero));

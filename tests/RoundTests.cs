@@ -67,6 +67,21 @@ public class RoundTests : Play
     }
 
     [Fact]
+    public void NeitherAnAppearingShipNorAnAppearingEnemyDies()
+    {
+        Do("tap StartButton");
+        Spawn(EnemyType.TRIANGLE, 0, -400);
+        Host.Run(1.5f);
+        Assert.False(Ship.dead);
+
+        Host.Run(1);
+        Spawn(EnemyType.TRIANGLE, Ship.transform.position.x, Ship.transform.position.y);
+        Host.Run(0.2f);
+        Assert.True(Ship.ready);
+        Assert.False(Ship.dead);
+    }
+
+    [Fact]
     public void EnemiesAtTheBottomBreakTheBaseAndEndTheGame()
     {
         StartPlaying();

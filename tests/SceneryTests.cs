@@ -23,6 +23,16 @@ public class SceneryTests : Play
     }
 
     [Fact]
+    public void TheWaveBannerIsNotReplacedByAPowerUp()
+    {
+        Do("tap StartButton");
+        Do("wait 1.5");
+        Find<LevelBar>("LevelBar").AddExperience(11);
+
+        Assert.Contains("banner Wave 1", Do("wait 0.5"));
+    }
+
+    [Fact]
     public void LeftoverExperienceCarriesAndLevellingStopsAtTheLastEntry()
     {
         LevelBar bar = Find<LevelBar>("LevelBar");
