@@ -42,7 +42,9 @@ public static class Program
             case "hold":
                 Host.Press(Camera.main.WorldToScreenPoint(new Vector3(Number(a[0]), Number(a[1]), 0)));
                 Host.Run(Number(a[2]));
+                // The touch comes up, and a frame sees it.
                 Host.Release();
+                Host.Step();
                 break;
             case "wait":
                 Host.Run(Number(a[0]));
