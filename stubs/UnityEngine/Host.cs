@@ -223,8 +223,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    StopAll(b);
-                    if (b.awoken) Send(b, "OnDisable");
+                    Disable(b);
                 }
             }
         }
@@ -232,6 +231,15 @@ namespace UnityEngine
         static void StopAll(MonoBehaviour b)
         {
             foreach (Coroutine c in b.coroutines) c.done = true;
+        }
+
+        /// <summary>
+        /// Leaving the scene or going inactive stops the script's coroutines.
+        /// </summary>
+        static void Disable(MonoBehaviour b)
+        {
+            StopAll(b);
+            if (b.awoken) Send(b, "OnDisable");
         }
 
         /// <summary>
@@ -315,7 +323,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            Coroutine co = new Coroutine() { owner = owner, routine = routine, methodName = methodName };
+            Coroutine co = new Coroutine() { routine = routine, methodName = methodName };
             if (!owner.gameObject.live || !owner.gameObject.activeInHierarchy)
             {
                 Console.Error.WriteLine("Coroutine couldn't be started because " + owner.gameObject.name + " is inactive");
@@ -442,10 +450,7 @@ namespace UnityEngine
                     if (!x.activeInHierarchy || !x.live) continue;
                     foreach (Component c in x.components.ToArray())
                     {
-                        MonoBehaviour b = c as MonoBehaviour;
-                        if (b == null) continue;
-                        StopAll(b);
-                        if (b.awoken) Send(b, "OnDisable");
+                        if (c is MonoBehaviour) Disable((MonoBehaviour)c);
                     }
                 }
                 g.transform.SetParent(null);

@@ -299,7 +299,6 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal MonoBehaviour owner;
         internal string methodName;
         internal IEnumerator routine;
         /// <summary>
