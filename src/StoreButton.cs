@@ -65,23 +65,18 @@ public class StoreButton : MonoBehaviour
 	void StartBuy10()
 	{	
 		selectedPurchaseItem = StoreItem.TOKENS10;
-		// Started by name so StopCoroutine by name can find it; a newer tap replaces a pending
-		// one.
-		StopCoroutine("C_Buy");
 		StartCoroutine("C_Buy");
 	}
 
 	void StartBuy50()
 	{
 		selectedPurchaseItem = StoreItem.TOKENS50;
-		StopCoroutine("C_Buy");
 		StartCoroutine("C_Buy");
 	}
 
 	void StartBuyUnlimited()
 	{
 		selectedPurchaseItem = StoreItem.TOKENUNLIMITED;
-		StopCoroutine("C_Buy");
 		StartCoroutine("C_Buy");	
 	}
 
