@@ -40,6 +40,7 @@ public static class Program
                 Host.Step();
                 break;
             case "hold":
+                if (!Numbers(a, 3)) goto default;
                 Host.Press(Camera.main.WorldToScreenPoint(new Vector3(Number(a[0]), Number(a[1]), 0)));
                 Host.Run(Number(a[2]));
                 // The touch comes up, and a frame sees it.
@@ -47,6 +48,7 @@ public static class Program
                 Host.Step();
                 break;
             case "wait":
+                if (!Numbers(a, 1)) goto default;
                 Host.Run(Number(a[0]));
                 break;
             case "gui":
@@ -66,6 +68,14 @@ public static class Program
     static float Number(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// True when the first count values are there and are numbers.
+    /// </summary>
+    static bool Numbers(string[] a, int count)
+    {
+        return a.Length >= count && Array.TrueForAll(a[..count], s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
     }
 
     static string Text(string name)

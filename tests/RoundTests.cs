@@ -131,4 +131,12 @@ public class RoundTests : Play
         Assert.Contains("ship appearing", line);
         Assert.Contains("score 0 | base 100%", Do("wait 1"));
     }
+
+    [Fact]
+    public void ACommandWithMissingOrWrongNumbersAnswersTheUsageAndPlayGoesOn()
+    {
+        Assert.StartsWith("commands:", Do("hold 1 2"));
+        Assert.StartsWith("commands:", Do("wait x"));
+        Assert.StartsWith("tokens", Do("wait 1"));
+    }
 }

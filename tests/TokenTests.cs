@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using Parse;
 using Soomla.Store.Example;
@@ -63,16 +64,19 @@ public class TokenTests : Play
         PurchaseService.answerPaid = true;
         Do("tap StoreButton");
         Do("tap Tokens50Button");
+        // The second tap of a double tap buys nothing; the first still completes.
         Do("tap Tokens10Button");
         Do("wait 1.5");
         Assert.Equal(55, SocialGlobalVar.tokens);
-        Assert.Single(log.ToString().Split("Start Buying..."), s => s.Contains("paid"));
+        Assert.Contains("Buy Complete!", log.ToString());
 
-        Do("tap CloseStoreButton");
-        Do("tap StoreButton");
+        // After the answer a later tap starts a new purchase; once unlimited is owned, none does.
         Do("tap UnlimitedButton");
-        Assert.Equal(55, SocialGlobalVar.tokens);
+        Do("wait 1.5");
+        Assert.True(SocialGlobalVar.boughtUnlock);
+        Do("tap Tokens10Button");
         Assert.False(GameStore.Instance.IsProcessingBuy());
+        Assert.Equal(55, SocialGlobalVar.tokens);
     }
 
     [Fact]
@@ -123,14 +127,24 @@ public class TokenTests : Play
     }
 
     [Fact]
-    public void LaterRunsLogInWithTheStoredCredentials()
+    public void LaterRunsLogInWithTheStoredCredentialsAndAWrongPasswordIsRefused()
     {
         string username = SocialPlayerDetails.Instance.GetUsername();
+        Do("name Bob");
         Scene.Build(2);
         Host.Step();
 
-        Assert.Equal(username, SocialPlayerDetails.Instance.GetUsername());
         Assert.Equal(username, ParseUser.CurrentUser.Username);
+        Assert.Equal("Bob", ParseUser.CurrentUser["Name"]);
         Assert.True(SocialGlobalVar.isLoggedIn);
+        // Kept beside the program, where the next run reads it.
+        Assert.Contains(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ParseUsers.txt")),
+            line => line.StartsWith(username + "\t") && line.EndsWith("\tName\tBob"));
+
+        PlayerPrefs.SetString("Password", "WRONG");
+        Scene.Build(3);
+        Host.Step();
+        Assert.False(SocialGlobalVar.isLoggedIn);
+        Assert.Contains("Log in failed", log.ToString());
     }
 }
