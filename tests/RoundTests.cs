@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 6, 7 and 8: starting a round, dying, the base falling and the retry.
+/// Jobs 1, 6, 7 and 8: starting a round, dying, the base falling and the retry; and the start
+/// program's answer to a command it can't run.
 /// </summary>
 public class RoundTests : Play
 {
