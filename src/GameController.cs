@@ -825,19 +825,20 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Pitch is synced at once; C_ResumeSpeedAfterTime then changes the time scale. Started by name
-    /// so a base kill can cancel it.
+    /// so a base kill or a later slow can cancel it.
     /// </summary>
     public void Slow()
     {
         SoundManager.Instance.UpdatePitchToTimeScale();
+        StopCoroutine("C_ResumeSpeedAfterTime");
         StartCoroutine("C_ResumeSpeedAfterTime");
     }
 
     private IEnumerator C_ResumeSpeedAfterTime()
     {
-        // Ramps from 1 down to 0.6 at twice the scaled frame time, about 0.2 seconds of game time.
-        // Pitch follows the time scale every frame.
-        for (float t = 1f; t > 0.6f; t -= Time.deltaTime * 2f)
+        // Ramps from the current scale down to 0.6 at twice the scaled frame time, at most about 0.2
+        // seconds of game time. Pitch follows the time scale every frame.
+        for (float t = Time.timeScale; t > 0.6f; t -= Time.deltaTime * 2f)
         {
             Time.timeScale = t;
             SoundManager.Instance.UpdatePitchToTimeScale();

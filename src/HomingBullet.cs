@@ -58,7 +58,7 @@ public class HomingBullet : MonoBehaviour {
 				targetEnemy = GameController.Instance.GetRandomEnemy();
 			}
 
-			transform.Translate(transform.right * speed * Time.deltaTime);
+			transform.Translate(Vector3.right * speed * Time.deltaTime);
 
             yield return null;
         }

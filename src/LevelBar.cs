@@ -35,6 +35,7 @@ public class LevelBar : MonoBehaviour {
 	void Start () {
 
         experienceTotal = experienceNeeded[level];
+        experienceTotalDisplay = experienceTotal;
 
         orgScale = sprite.scale.y;
         StartCoroutine(C_SmoothScale());
@@ -71,6 +72,7 @@ public class LevelBar : MonoBehaviour {
     {
         level = 0;
         experienceTotal = experienceNeeded[level];
+        experienceTotalDisplay = experienceTotal;
         experience = 0;
 
         levelUp = false;

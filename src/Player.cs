@@ -292,7 +292,7 @@ public class Player : MonoBehaviour {
         }
 
         dead = true;
-        StartCoroutine(C_Dying());
+        StartCoroutine("C_Dying");
     }
 
     IEnumerator C_FadeIn()

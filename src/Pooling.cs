@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Fixed pools for blood, bullets, orbs and score popups. Free objects sit in a stack, and every
@@ -180,18 +181,22 @@ public class Pooling : MonoBehaviour {
         if (obj is Bullet)
         {
             unusedBullets.Push(obj.gameObject);
+            usedBullets = new Queue<GameObject>(usedBullets.Where(g => g != obj.gameObject));
         }
         else if (obj is Blood)
         {
             unusedBloods.Push(obj.gameObject);
+            usedBloods = new Queue<GameObject>(usedBloods.Where(g => g != obj.gameObject));
         }
         else if (obj is Orb)
         {
             unusedOrbs.Push(obj.gameObject);
+            usedOrbs = new Queue<GameObject>(usedOrbs.Where(g => g != obj.gameObject));
         }
         else if (obj is Point)
         {
             unusedPoints.Push(obj.gameObject);
+            usedPoints = new Queue<GameObject>(usedPoints.Where(g => g != obj.gameObject));
         }
     }
 }

@@ -24,17 +24,20 @@ public class WaveLabel : MonoBehaviour {
     {
         if (!showingWave)
         {
+            StopCoroutine("C_Hide");
             StartCoroutine("C_AppearPower");
         }
     }
 
     /// <summary>
-    /// C_AppearPower was started by name, which is what lets it be stopped by name here.
+    /// C_AppearPower and C_Hide were started by name, which is what lets them be stopped by name
+    /// here.
     /// </summary>
     public void AppearWave(int waveNum)
     {
         //incase someone spawned a power object and you still got the coroutine going on/
         StopCoroutine("C_AppearPower");
+        StopCoroutine("C_Hide");
         StartCoroutine(C_AppearWave(waveNum));
     }
 
@@ -74,10 +77,10 @@ public class WaveLabel : MonoBehaviour {
 
         yield return new WaitForSeconds(1.5f);
 
-        StartCoroutine(C_Hide());
+        StartCoroutine("C_Hide");
 
-        // Cleared right after the fade starts, so a power-up banner may begin while the wave fade
-        // still runs.
+        // Cleared right after the fade starts, so a power-up banner may begin and stop the wave
+        // fade.
         showingWave = false;
     }
 
@@ -111,7 +114,7 @@ public class WaveLabel : MonoBehaviour {
         transform.localScale = new Vector3(1, 1, 1);
         yield return new WaitForSeconds(1.5f);
 
-        StartCoroutine(C_Hide());
+        StartCoroutine("C_Hide");
     }
 
     IEnumerator C_Hide()

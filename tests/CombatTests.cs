@@ -192,6 +192,20 @@ public class CombatTests : Play
     }
 
     [Fact]
+    public void HomingMissilesWithNoTargetClimbOffTheTop()
+    {
+        StartPlaying();
+        DropPowerUp("pow_HomingPrefab", Ship.transform.position);
+        Assert.Contains("shootHoming", Do("hold 0 -300 0.2"));
+        Do("wait 1");
+        Assert.Equal(2, Live<HomingBullet>().Count);
+        Assert.All(Live<HomingBullet>(), m => Assert.InRange(m.transform.position.x, -100, 100));
+
+        Do("wait 2");
+        Assert.Empty(Live<HomingBullet>());
+    }
+
+    [Fact]
     public void PowerUpOrbsAreDestroyedNotPooled()
     {
         StartPlaying();

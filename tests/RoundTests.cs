@@ -120,6 +120,23 @@ public class RoundTests : Play
     }
 
     [Fact]
+    public void TheBaseFallingWhileTheShipDiesStopsItsDeath()
+    {
+        StartPlaying();
+        for (int i = 0; i < 19; i++) Game.OnBaseHit();
+        bool died = false;
+        Ship.onDie += p => died = true;
+        Spawn(EnemyType.TRIANGLE, 0, -400);
+        for (int i = 0; i < 300 && !Ship.dead; i++) Host.Step();
+        Assert.True(Ship.dead);
+        Game.OnBaseHit();
+        Host.Run(0.5f);
+
+        Assert.False(died);
+        Assert.True(Ship.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void RetryStartsANewRoundThroughTheTokenCheck()
     {
         StartPlaying();
