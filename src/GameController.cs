@@ -10,8 +10,7 @@ using UnityEngine;
 public class GameController : MonoBehaviour
 {
     /// <summary>
-    /// The base's starting hit count; each base hit removes one. Also reused as the upper limit for
-    /// the lowest sequence index picked in C_SpawnEnemies.
+    /// The base's starting hit count; each base hit removes one.
     /// </summary>
     private const int fullHP = 20;
 
@@ -236,7 +235,7 @@ public class GameController : MonoBehaviour
             // The int Random.Range excludes its max. Both bounds grow with level: level 3 to 5
             // give Range(0,1), so always 0; level 6 gives only 1; level 30 gives 5 to 9. The caps
             // keep the index from 0 to 27, matching the cases below.
-            int randSeq = UnityEngine.Random.Range(Mathf.Min(fullHP, level / 6), Mathf.Min(28, level / 3));
+            int randSeq = UnityEngine.Random.Range(Mathf.Min(20, level / 6), Mathf.Min(28, level / 3));
             level++;
 
             switch (randSeq)
@@ -820,7 +819,7 @@ public class GameController : MonoBehaviour
     public void Bomb()
     {
         SoundManager.Instance.PlaySound("explosionBig", 0.7f);
-        GameObject obj = (GameObject)Instantiate(bombBlastPrefab, player.transform.position, Quaternion.identity);
+        Instantiate(bombBlastPrefab, player.transform.position, Quaternion.identity);
     }
 
     /// <summary>
@@ -921,7 +920,6 @@ public class GameController : MonoBehaviour
     private IEnumerator BaseColorFade()
     {
         float alpha = 1f;
-        alpha = 1f;
         while (alpha > 0)
         {
             baseSprite.color = new Color(1f, 0f, 0f, alpha);
@@ -933,9 +931,8 @@ public class GameController : MonoBehaviour
 
     private IEnumerator BaseDamageUpdate()
     {
-        float alpha = 1f;
         // Integer percent of HP left, for example 19 of 20 gives 95.
-        int actualPercentage = (int)(100f * (float)baseHP / (float)fullHP);
+        int actualPercentage = (int)(100f * baseHP / fullHP);
         // Counts the shown percentage down one point every 0.005 seconds toward the new value,
         // instead of jumping to it.
         while (displayHPPercentage >= actualPercentage)
