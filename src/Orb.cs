@@ -79,7 +79,7 @@ public class Orb : Poolable {
                 while (true)
                 {
                     movingToPlayerSpeed += Time.deltaTime * 200;
-                    Vector2 diff = (Vector2)(playerTransform.position - transform.position);
+                    Vector2 diff = playerTransform.position - transform.position;
 
                     // Within 90 units the effect is applied. collected blocks any further trigger.
                     if (diff.magnitude < 90)

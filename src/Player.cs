@@ -61,7 +61,7 @@ public class Player : MonoBehaviour {
         {
             if (Input.GetMouseButton(0))
             {
-                Vector2 mousePosInWorld = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector2 mousePosInWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 // Moves a third of the remaining gap each frame toward the point above the touch,
                 // which eases the motion.
                 transform.Translate((new Vector3(mousePosInWorld.x, mousePosInWorld.y, 0) - (transform.position - new Vector3(0, fingerTopOffset, 0))) / 3.0f);
