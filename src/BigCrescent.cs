@@ -21,8 +21,7 @@ public class BigCrescent : Enemy {
 		yield return StartCoroutine (FadeIn ());
 		StartCoroutine (Forward ());
 
-		Vector3 orgPosition = this.transform.position;
-		Vector3 targetPosition = orgPosition;
+		Vector3 targetPosition = this.transform.position;
 
 		float maxSpeed = 800;
 		speedX = 600f;

@@ -30,7 +30,6 @@ public class Enemy : MonoBehaviour {
 			// Scale goes from 4 down to 1 over about a third of a second while alpha rises.
 			for (float t = 0; t < 1; t += Time.deltaTime * 3) {
 				sprite.color = new Color(orgColor.r, orgColor.g, orgColor.b, t);
-				float degree = 720 * t;
 				transform.localScale = new Vector3((2 - t) * 3 - 2, (2 - t) * 3 - 2, 1);
 				yield return null;
 			}

@@ -125,8 +125,7 @@ public class Pooling : MonoBehaviour {
         bullet.transform.position = pos;
         bullet.SetActive(true);
 
-        Bullet b = bullet.GetComponent<Bullet>();
-        return b;
+        return bullet.GetComponent<Bullet>();
     }
 
     public Orb CreateOrb(Vector2 pos)
@@ -140,16 +139,14 @@ public class Pooling : MonoBehaviour {
         else
         {
             // Orbs never take over a live one. A new instance is made when none are free.
-            GameObject newOrb = (GameObject)GameObject.Instantiate(orbPrefab);
-            orb = newOrb;
+            orb = (GameObject)GameObject.Instantiate(orbPrefab);
         }
         usedOrbs.Enqueue(orb);
 
         orb.transform.position = pos;
         orb.SetActive(true);
 
-        Orb o = orb.GetComponent<Orb>();
-        return o;
+        return orb.GetComponent<Orb>();
     }
 
     public Point CreatePoint(Vector2 pos)
@@ -169,8 +166,7 @@ public class Pooling : MonoBehaviour {
         point.transform.position = pos;
         point.SetActive(true);
 
-        Point p = point.GetComponent<Point>();
-        return p;
+        return point.GetComponent<Point>();
     }
 
     /// <summary>

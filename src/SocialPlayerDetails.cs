@@ -19,8 +19,7 @@ public class SocialPlayerDetails : MonoBehaviour
             if (!SocialGlobalVar.isSocialPlayerDetailsInstantiated)
             {
                 SocialGlobalVar.isSocialPlayerDetailsInstantiated = true;
-                SocialPlayerDetails Details = new GameObject("GLOBAL_SocialPlayerDetails").AddComponent<SocialPlayerDetails>();
-                return Details;
+                return new GameObject("GLOBAL_SocialPlayerDetails").AddComponent<SocialPlayerDetails>();
             }
             return instance;
         }
@@ -42,7 +41,6 @@ public class SocialPlayerDetails : MonoBehaviour
     {
         StringBuilder builder = new StringBuilder();
         byte[] buffer = new byte[1];
-        char ch;
         for (int i = 0; i < size; i++)
         {
             // Bytes 234 and up are redrawn: 0 to 233 is exactly 9 x 26 values, so the modulo below
@@ -51,8 +49,7 @@ public class SocialPlayerDetails : MonoBehaviour
             {
                 rng.GetBytes(buffer);
             } while (buffer[0] >= 234);
-            ch = Convert.ToChar(buffer[0] % 26 + 65);
-            builder.Append(ch);
+            builder.Append(Convert.ToChar(buffer[0] % 26 + 65));
         }
         return builder.ToString();
     }
@@ -79,8 +76,7 @@ public class SocialPlayerDetails : MonoBehaviour
 
     public string GetUsername()
     {
-        string username = PlayerPrefs.GetString("Username", string.Empty);
-        return username;
+        return PlayerPrefs.GetString("Username", string.Empty);
     }
 
     public string GetPassword()
