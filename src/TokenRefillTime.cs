@@ -8,10 +8,10 @@ public class TokenRefillTime : MonoBehaviour
 	void FixedUpdate() 
 	{	
 		// E.g. 890 s gives 15; the -100 full marker gives -0.67, so the label blanks.
-		float currSeconds = SocialGlobalVar.refillTime / 60.0f + 1;
-		if(currSeconds > 0)
+		float currMinutes = SocialGlobalVar.refillTime / 60.0f + 1;
+		if(currMinutes > 0)
 		{
-			label.text = "" + (int)currSeconds + "minutes";
+			label.text = "" + (int)currMinutes + "minutes";
 		}
 		else
 		{
